@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BtnHero : MonoBehaviour {
+
+    public int idd;
+    
+    public Image img_hero;
+    public Text txt_hero;
+    public Text txt_box;
+    public string Key;
+
+	// Use this for initialization
+	void Start () {
+        // Key comes from the button's position among its siblings, so reordering buttons in the
+        // hierarchy changes its key.
+        Key = Scr_GameData.In.KeyHero[transform.GetSiblingIndex()];
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		// Enum.Parse throws if Key is not a KeyCode name.
+		if(Input.GetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), Key)))
+        {
+            UI_Hero.In.CreHero(idd);
+        }
+	}
+}
