@@ -1,0 +1,13 @@
+namespace ExitGames.Client.GUI
+{
+    /// <summary>
+    /// The shapes GizmoTypeDrawer draws.
+    /// </summary>
+    public enum GizmoType
+    {
+        WireSphere,
+        Sphere,
+        WireCube,
+        Cube,
+    }
+}
