@@ -12,9 +12,8 @@ public class BtnHero : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // Key comes from the button's position among its siblings, so reordering buttons in the
-        // hierarchy changes its key.
-        Key = Scr_GameData.In.KeyHero[transform.GetSiblingIndex()];
+        // Key is the hero's own key, the one UI_Hero shows on the button.
+        Key = Scr_GameData.In.KeyHero[idd];
     }
 	
 	// Update is called once per frame
