@@ -16,22 +16,23 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0) continue;
+            if (line.Trim().Length == 0) continue;
             Console.WriteLine("> " + line);
             try
             {
-                Run(w);
+                Run(line);
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
                 Console.WriteLine("? " + e.Message);
             }
         }
     }
 
-    static void Run(string[] w)
+    // One typed command.
+    public static void Run(string line)
     {
+        var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (w[0])
         {
             case "wait":
