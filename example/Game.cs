@@ -37,7 +37,7 @@ public static class Game
             unit.MakeGun = new[] { Obj("gun0", hero.transform).transform, Obj("gun1", hero.transform).transform };
             unit.MakeGun[0].localPosition = new Vector3(0.6f, 0.3f, 0);
             unit.MakeGun[1].localPosition = new Vector3(0.6f, -0.3f, 0);
-            data.hero_data.Add(new Scr_GameData.herogame_data { objHero = Asset("Hero/hero" + i, hero), box = 20 + 5 * i, gold = i < 6 ? 0 : 10 * (i - 5) });
+            data.hero_data.Add(new Scr_GameData.herogame_data { objHero = Asset("Hero/hero" + i, hero), box = 20 + 5 * i, gold = i < 6 ? 0 : i - 5 });
         }
         Resources.Add("GameSetting", data);
 

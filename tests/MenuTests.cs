@@ -100,16 +100,16 @@ public class MenuTests
     {
         Load("room_name");
         PlayerPrefs.SetInt("ver", 1);
-        PlayerPrefs.SetInt("gold", 25);
+        PlayerPrefs.SetInt("gold", 2);
         Run("wait 0.05");
         Run("click BuyHero 6");
         Run("wait 0.02");
         Assert.Equal(1, PlayerPrefs.GetInt("hero6"));
-        Assert.Equal("15G", One<Connect_Lobby>().txt_gold.text);
+        Assert.Equal("1G", One<Connect_Lobby>().txt_gold.text);
         Assert.Equal("", One<Connect_Lobby>().contac_buyHero.transform.GetChild(6).GetChild(1).GetComponent<Text>().text);
         Run("click BuyHero 7");
         Assert.Equal(0, PlayerPrefs.GetInt("hero7"));
-        Assert.Equal(15, PlayerPrefs.GetInt("gold"));
+        Assert.Equal(1, PlayerPrefs.GetInt("gold"));
     }
 
     [Fact]

@@ -31,8 +31,10 @@ namespace UnityEngine
     public static class Physics2D
     {
         static HashSet<(int, int)> touching = new HashSet<(int, int)>();
+        static BoxCollider2D[] world = new BoxCollider2D[0];
 
-        internal static IEnumerable<BoxCollider2D> Colliders() => Object.FindObjectsOfType<BoxCollider2D>().Where(c => c.enabled);
+        // Queries see the colliders of the last step that are still there and enabled.
+        internal static IEnumerable<BoxCollider2D> Colliders() => world.Where(c => c && c.enabled && c.gameObject.activeInHierarchy);
 
         internal static void Simulate()
         {
@@ -40,6 +42,7 @@ namespace UnityEngine
                 body.transform.position += (Vector3)body.velocity * Time.deltaTime;
 
             // Sweep along x: only boxes whose x ranges meet are compared.
+            world = Object.FindObjectsOfType<BoxCollider2D>();
             var boxes = Colliders().Select(c => (c, min: c.Min, max: c.Max, body: c.GetComponent<Rigidbody2D>() != null))
                 .OrderBy(b => b.min.x).ToList();
             var now = new HashSet<(int, int)>();

@@ -36,8 +36,8 @@ namespace UnityEngine.SceneManagement
             }
             Physics2D.Simulate();
             foreach (var b in behaviours) Call(b, "Update");
-            foreach (var b in Behaviours()) b.RunTimers();
-            foreach (var b in Behaviours()) Call(b, "LateUpdate");
+            foreach (var b in behaviours.Where(b => b.gameObject.activeInHierarchy)) b.RunTimers();
+            foreach (var b in behaviours) Call(b, "LateUpdate");
             var due = destroyQueue.FindAll(d => d.at <= Time.time);
             destroyQueue.RemoveAll(d => d.at <= Time.time);
             foreach (var d in due) d.obj.DestroyNow();
