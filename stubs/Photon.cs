@@ -104,7 +104,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     // A room-owned object (a scene view or a scene object) belongs to the master client.
     public PhotonPlayer owner => ownerPlayer ?? PhotonNetwork.masterClient;
-    public bool isMine => owner != null && owner == PhotonNetwork.player;
+    public bool isMine => owner == PhotonNetwork.player;
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters) => Run(methodName, parameters);
 
