@@ -41,8 +41,8 @@ namespace UnityEngine
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
                 body.transform.position += (Vector3)body.velocity * Time.deltaTime;
 
-            // Sweep along x: only boxes whose x ranges meet are compared.
             world = Object.FindObjectsOfType<BoxCollider2D>();
+            // Sweep along x: only boxes whose x ranges meet are compared.
             var boxes = Colliders().Select(c => (c, min: c.Min, max: c.Max, body: c.GetComponent<Rigidbody2D>() != null))
                 .OrderBy(b => b.min.x).ToList();
             var now = new HashSet<(int, int)>();
