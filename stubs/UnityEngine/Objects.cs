@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            var clone = ((GameObject)original).Clone();
+            var clone = (GameObject)Instantiate(original);
             clone.transform.position = position;
             clone.transform.rotation = rotation;
             return clone;
