@@ -1,6 +1,7 @@
 // The start: does the Unity player's part. It loads the first scene, then reads typed commands
 // (see README) from standard input, runs frames and passes on the player's input.
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,8 +9,12 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    // Where the saves are kept; deleting the file starts the game as a new install.
+    static readonly string SavePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "arena", "prefs.json");
+
     public static void Main()
     {
+        PlayerPrefs.Open(SavePath);
         Game.Setup();
         Application.LoadLevel("loading");
         SceneManager.RunFrame();

@@ -2,6 +2,8 @@
 // from what the game's scripts call; the host sets the input and the network's reachability.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -66,13 +68,32 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static string file;
 
         public static int GetInt(string key) => prefs.TryGetValue(key, out var value) && value is int i ? i : 0;
         public static string GetString(string key) => prefs.TryGetValue(key, out var value) && value is string s ? s : "";
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void SetString(string key, string value) => prefs[key] = value;
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetString(string key, string value) => Set(key, value);
         internal static void DeleteAll() => prefs.Clear();
+
+        // The host keeps the prefs in a file across starts, as Unity's player keeps them on the
+        // machine; unopened (in tests) they stay in memory.
+        public static void Open(string path)
+        {
+            file = path;
+            if (!File.Exists(path)) return;
+            foreach (var pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)))
+                prefs[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? pair.Value.GetInt32() : pair.Value.GetString();
+        }
+
+        static void Set(string key, object value)
+        {
+            prefs[key] = value;
+            if (file == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+            File.WriteAllText(file, JsonSerializer.Serialize(prefs));
+        }
     }
 
     public static class Debug
