@@ -82,6 +82,7 @@ namespace UnityEngine
         public static void Open(string path)
         {
             file = path;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             if (!File.Exists(path)) return;
             foreach (var pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)))
                 prefs[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? pair.Value.GetInt32() : pair.Value.GetString();
@@ -90,9 +91,7 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             prefs[key] = value;
-            if (file == null) return;
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
-            File.WriteAllText(file, JsonSerializer.Serialize(prefs));
+            if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(prefs));
         }
     }
 
