@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class Program
 {
     // Where the saves are kept; deleting the file starts the game as a new install.
-    static readonly string SavePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "arena", "prefs.json");
+    static readonly string SavePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "arena", "prefs.json");
 
     public static void Main()
     {
