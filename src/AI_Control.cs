@@ -148,7 +148,7 @@ public class AI_Control : Photon.MonoBehaviour
             {
                 if (sensor.GetNearestByTag("Player") != null)
                 {
-                    lock_tranform = sensor.GetNearest().transform;
+                    lock_tranform = sensor.GetNearestByTag("Player").transform;
                 }
                 else
                 {
@@ -343,14 +343,18 @@ public class AI_Control : Photon.MonoBehaviour
             {
                 if (player_hp <= 0)
                 {
-                    collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner, new object[0]);
+                    if (collision.GetComponent<ScrAmm>().player_ref != null)
+                    {
+                        collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner, new object[0]);
+                    }
                     PhotonNetwork.Destroy(gameObject);
                 }
             }
-            else
+            else if (collision.GetComponent<ScrAmm>().player_ref != null)
             {
 
-                // A non-owner that sees the hit hands this bot to the shooter's owner.
+                // A non-owner that sees the hit hands this bot to the shooter's owner, if the
+                // shooter is still there.
                 photonView.TransferOwnership(collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
 
             }

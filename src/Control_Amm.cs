@@ -16,11 +16,12 @@ public class Control_Amm : MonoBehaviour {
         GameObject[] g = GameObject.FindGameObjectsWithTag("Amm");
         foreach (var m in g)
         {
-            if (Physics2D.RaycastNonAlloc(m.transform.position, Vector2.right, rayHitBuffer, 1f, layer) > 0)
+            int hits = Physics2D.RaycastNonAlloc(m.transform.position, Vector2.right, rayHitBuffer, 1f, layer);
+            if (hits > 0)
             {
-                // Skips the case where the first hit is the bullet itself. Any other hit triggers
+                // Skips the case where the only hit is the bullet itself. Any other hit triggers
                 // the effect and removes the bullet.
-                if (rayHitBuffer[0].transform != m.transform)
+                if (rayHitBuffer[0].transform != m.transform || hits > 1)
                 {
                     m.GetComponent<ScrAmm>().Effect();
                     Destroy(m.gameObject);

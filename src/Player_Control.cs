@@ -217,8 +217,8 @@ public class Player_Control : Photon.MonoBehaviour
 
     /// <summary>
     /// The player's own bullets are ignored. Damage applies on every client, but only the owner
-    /// awards AddScore (+5 boxes, +10 score) to the shooter's owner and destroys the networked
-    /// object.
+    /// awards AddScore (+5 boxes, +10 score) to the shooter's owner, if the shooter is still
+    /// there, and destroys the networked object.
     /// </summary>
     void OnTriggerEnter2D(Collider2D collision)
     {
@@ -232,7 +232,10 @@ public class Player_Control : Photon.MonoBehaviour
 
             if (photonView.isMine && player_hp <= 0)
             {
-                collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
+                if (collision.GetComponent<ScrAmm>().player_ref != null)
+                {
+                    collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
+                }
                 PhotonNetwork.Destroy(gameObject);
                 UI_Hero.In.panel_end.gameObject.SetActive(true);
             }

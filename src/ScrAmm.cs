@@ -29,7 +29,7 @@ public class ScrAmm : MonoBehaviour
     /// </summary>
     void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.transform.tag == "Amm" && player_ref.gameObject != collision.GetComponent<ScrAmm>().player_ref)
+        if (collision.transform.tag == "Amm" && player_ref != collision.GetComponent<ScrAmm>().player_ref)
         {
             
             hp -= collision.transform.GetComponent<ScrAmm>().atk;

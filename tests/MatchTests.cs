@@ -132,6 +132,9 @@ public class MatchTests
         var me = InGame(testMode: true);
         var bot = Bot(new Vector3(10, 0, 0), 5);
         bot.player_box = 1000;
+        var nearer = new GameObject("nearer") { layer = LayerMask.NameToLayer("Hero") };
+        nearer.AddComponent<BoxCollider2D>();
+        (nearer.transform.position, me.transform.position) = (new Vector3(2, 0, 0), new Vector3(20, 0, 0));
         Run("wait 3.1");
         Assert.Equal("gust5", bot.player_name);
         Assert.Equal(me.transform, bot.lock_tranform);
@@ -175,8 +178,12 @@ public class MatchTests
         var (c, d) = (Shot(me, new Vector3(-50, -50, 0)), Shot(me, new Vector3(-50, -50, 0)));
         var (e, f) = (Shot(me, new Vector3(50, -50, 0)), Shot(rival, new Vector3(50, -50, 0)));
         e.hp = 10;
+        var masked = Shot(me, new Vector3(203.5f, 0, 0));
+        masked.gameObject.layer = 12;
+        var (shooterless, g) = (Shot(null, new Vector3(0, 50, 0)), Shot(me, new Vector3(0, 50, 0)));
         Run("wait 0.1");
         Assert.True(hit == null && a == null && b == null && f == null);
+        Assert.True(masked == null && shooterless == null && g == null);
         Assert.True(c != null && d != null && e != null);
         Assert.Equal(0, e.hp);
     }
@@ -200,6 +207,23 @@ public class MatchTests
         Run("wait 0.05");
         Assert.True(me == null && UI_Hero.In.panel_end.activeSelf);
         Assert.Equal((box + 20, 20), (killer.player_box, killer.player_score));
+    }
+
+    [Fact]
+    public void AKillStandsWhenTheShooterIsGone()
+    {
+        var me = InGame(testMode: true);
+        var (bot, watched) = (Bot(new Vector3(50, 0, 0)), Bot(new Vector3(-50, 0, 0)));
+        var gone = Bot(new Vector3(0, 50, 0)).gameObject;
+        PhotonNetwork.Destroy(gone);
+        Frame();
+        watched.photonView.TransferOwnership(new PhotonPlayer(false, 2, "other"));
+        (me.player_hp, bot.player_hp) = (10, 10);
+        foreach (var target in new Component[] { me, bot, watched }) Shot(gone, target.transform.position);
+        Run("wait 0.05");
+        Assert.True(me == null && bot == null && UI_Hero.In.panel_end.activeSelf);
+        Assert.Equal(90, watched.player_hp);
+        Assert.False(Said("Error"));
     }
 
     [Fact]

@@ -44,6 +44,11 @@ namespace UnityEngine
         internal virtual void DestroyNow() => destroyed = true;
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -68,8 +73,10 @@ namespace UnityEngine
             return component;
         }
 
+        // As in Unity, a destroyed object can't be asked for its components.
         public T GetComponent<T>()
         {
+            if (destroyed) throw new MissingReferenceException("The GameObject " + name + " has been destroyed");
             foreach (var c in components)
                 if (c is T found) return found;
             return default;
