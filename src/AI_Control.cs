@@ -54,9 +54,9 @@ public class AI_Control : Photon.MonoBehaviour
 
         cam = Camera.main.transform;
 
-        // ranHero.Length counts all 56 entries, not the 8 rows, so step_random falls in 0..58. Any
-        // value above 7 makes CreHero pick units fully at random instead of from a row.
-        step_random = UnityEngine.Random.RandomRange(0, ranHero.Length + 3);
+        // step_random falls in 0..10: 0..7 pick one of the 8 rows, and any value above 7 makes
+        // CreHero pick units fully at random instead of from a row.
+        step_random = UnityEngine.Random.RandomRange(0, ranHero.GetLength(0) + 3);
 
         // There are 50 ring slots, and Update indexes them by child position. CreHero stops buying
         // at 18 children, so the slots are never exhausted.

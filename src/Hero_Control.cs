@@ -185,7 +185,7 @@ public class Hero_Control : Photon.MonoBehaviour
         if (!ai)
         {
             // Ignores bullets with no shooter and bullets from this unit's own player.
-            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player.gameObject != collision.GetComponent<ScrAmm>().player_ref)
+            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player != collision.GetComponent<ScrAmm>().player_ref)
             {
 
                 Destroy(Instantiate(eff_bome, transform.position, UnityEngine.Random.rotation), 1f);

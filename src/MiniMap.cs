@@ -25,4 +25,9 @@ public class MiniMap : MonoBehaviour {
         rawimage.texture = rt;
         cam.gameObject.active = false;
     }
+    void OnDestroy()
+    {
+        // The texture was made in Start, so it is released with the minimap.
+        Destroy(rt);
+    }
 }

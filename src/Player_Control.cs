@@ -139,7 +139,7 @@ public class Player_Control : Photon.MonoBehaviour
             photonView.owner.SetScore(player_score);
             if (player_hp < player_hpmax)
             {
-                player_hp += 5;
+                player_hp = Mathf.Min(player_hp + 5, player_hpmax);
             }
         }
 

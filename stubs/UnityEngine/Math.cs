@@ -131,6 +131,7 @@ namespace UnityEngine
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
     }
 
