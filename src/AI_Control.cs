@@ -92,17 +92,17 @@ public class AI_Control : Photon.MonoBehaviour
         {
             if (step_random > ranHero.GetLength(0) - 1)
             {
-                int a = UnityEngine.Random.RandomRange(0, Scr_GameData.In.hero_data.Count);
-                if (player_box >= Scr_GameData.In.hero_data[a].box)
+                int idd = UnityEngine.Random.RandomRange(0, Scr_GameData.In.hero_data.Count);
+                if (player_box >= Scr_GameData.In.hero_data[idd].box)
                 {
-                    player_box -= Scr_GameData.In.hero_data[a].box;
+                    player_box -= Scr_GameData.In.hero_data[idd].box;
                     object[] instantiationData = new object[1];
                     // The unit receives this view ID and uses it to find and parent itself under
                     // this bot on every client.
                     instantiationData[0] = photonView.viewID;
 
 
-                    GameObject g = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[a].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
+                    GameObject g = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[idd].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
                     g.transform.SetParent(hero.transform, false);
 
                 }
@@ -112,17 +112,17 @@ public class AI_Control : Photon.MonoBehaviour
             {
 
                 // The column is random in 0..6, which covers every column of the 7-wide row.
-                int a = ranHero[step_random, UnityEngine.Random.RandomRange(0, 7)];
-                if (player_box >= Scr_GameData.In.hero_data[a].box)
+                int idd = ranHero[step_random, UnityEngine.Random.RandomRange(0, 7)];
+                if (player_box >= Scr_GameData.In.hero_data[idd].box)
                 {
-                    player_box -= Scr_GameData.In.hero_data[a].box;
+                    player_box -= Scr_GameData.In.hero_data[idd].box;
 
 
                     object[] instantiationData = new object[1];
                     instantiationData[0] = photonView.viewID;
 
 
-                    GameObject g = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[a].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
+                    GameObject g = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[idd].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
                     g.transform.SetParent(hero.transform, false);
 
                 }
@@ -269,47 +269,47 @@ public class AI_Control : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// Returns a Z rotation that points local +X from targetHero toward targetTransform. For
-    /// example, a target at (1,1) from the origin gives 45°.
+    /// Returns a Z rotation that points local +X from origin toward target. For example, a target
+    /// at (1,1) from the origin gives 45°.
     /// </summary>
-    Quaternion XLookRotation2D(Vector3 targetTransform, Vector3 targetHero)
+    Quaternion XLookRotation2D(Vector3 target, Vector3 origin)
     {
-        Vector3 _v = targetTransform - targetHero;
-        float angle = Mathf.Atan2(_v.y, _v.x) * Mathf.Rad2Deg;
+        Vector3 direction = target - origin;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         Quaternion _q = Quaternion.AngleAxis(angle, Vector3.forward);
         return _q;
     }
 
     /// <summary>
-    /// Fills the 50 slots ring by ring. Ring w holds 6·w points at radius 1+3·w, and even rings
+    /// Fills the 50 slots ring by ring. Ring r holds 6·r points at radius 1+3·r, and even rings
     /// start 45° offset. For example, ring 1 has 6 points at radius 4, 60° apart, and ring 2 has 12
     /// at radius 7, 30° apart. Rings 1 to 3 use 36 slots, and the last 14 slots fall on ring 4 at
     /// radius 13.
     /// </summary>
     void setCicle()
     {
-        float a = 0;
-        int w = 1;
-        int _w = 0;
+        float angle = 0;
+        int ring = 1;
+        int slot = 0;
 
         for (int i = 0; i < 50; i++)
         {
-            if (_w % (w * 6) == 0 && _w != 0)
+            if (slot % (ring * 6) == 0 && slot != 0)
             {
-                _w = 0;
-                a = 0;
-                w += 1;
-                if (w % 2 == 0)
+                slot = 0;
+                angle = 0;
+                ring += 1;
+                if (ring % 2 == 0)
                 {
-                    a += 45;
+                    angle += 45;
                 }
 
             }
-            float x = Mathf.Sin(Mathf.PI * a / 180f) * (1 + w * 3);
-            float y = Mathf.Cos(Mathf.PI * a / 180f) * (1 + w * 3);
+            float x = Mathf.Sin(Mathf.PI * angle / 180f) * (1 + ring * 3);
+            float y = Mathf.Cos(Mathf.PI * angle / 180f) * (1 + ring * 3);
             vector3_Cicle[i] = new Vector3(x, y, 0);
-            a += 360f / (6 * w);
-            _w += 1;
+            angle += 360f / (6 * ring);
+            slot += 1;
         }
     }
 

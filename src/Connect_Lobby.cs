@@ -83,19 +83,19 @@ public class Connect_Lobby : Photon.MonoBehaviour
 
         txt_gold.text = PlayerPrefs.GetInt("gold")+"G";
 
-        laodHero();
+        loadHero();
 	}
 
     /// <summary>
     /// Rebuilds the shop with one button per hero_data entry. Destroy takes effect at frame end, so
     /// the child count stays stable while the loop runs.
     /// </summary>
-    public void laodHero(){
+    public void loadHero(){
         for(int i = 0; i < contac_buyHero.transform.GetChildCount(); i++){
             Destroy(contac_buyHero.transform.GetChild(i).gameObject);
         }
         for(int i = 0; i < Scr_GameData.In.hero_data.Count; i ++){
-            GeTHero(i);
+            GetHero(i);
         }
     }
 	public void btnBack(){
@@ -106,12 +106,12 @@ public class Connect_Lobby : Photon.MonoBehaviour
     /// Dropdown index 0 maps to "eu", 1 to "us" and anything else to "asie". These strings must
     /// match the checks in Update.
     /// </summary>
-    public void setServer(Dropdown arg0){
+    public void setServer(Dropdown dropdown){
 
-        if(arg0.value == 0){
+        if(dropdown.value == 0){
             PlayerPrefs.SetString("server" , "eu");
             Debug.Log("Re EU");
-        }else if(arg0.value == 1){
+        }else if(dropdown.value == 1){
             PlayerPrefs.SetString("server" , "us");
             Debug.Log("Re US");
         }else{
@@ -166,7 +166,7 @@ public class Connect_Lobby : Photon.MonoBehaviour
     /// Builds one shop button whose icon is the sprite on the first child of the hero prefab. The
     /// price is shown only while the hero is not owned.
     /// </summary>
-    public void GeTHero(int idd){
+    public void GetHero(int idd){
         GameObject btn = Instantiate(Resources.Load("BuyHero"), Vector3.zero, Quaternion.identity) as GameObject;
         btn.transform.SetParent (contac_buyHero.transform, false);
         btn.transform.GetChild(0).GetComponent<Image>().sprite = Scr_GameData.In.hero_data[idd].objHero.GetComponent<Hero_Control>().transform.GetChild(0).GetComponent<SpriteRenderer>().sprite;
@@ -186,15 +186,15 @@ public class Connect_Lobby : Photon.MonoBehaviour
    /// shop are still refreshed. Example: 120 gold and a price of 100 leaves the hero owned and 20
    /// gold.
    /// </summary>
-   public void BuyHero(int arg0){
-        if(PlayerPrefs.GetInt("hero" + arg0) == 0){
-            if(PlayerPrefs.GetInt("gold") >= Scr_GameData.In.hero_data[arg0].gold){
-                PlayerPrefs.SetInt("hero" + arg0, 1);
-                PlayerPrefs.SetInt("gold" , PlayerPrefs.GetInt("gold") - Scr_GameData.In.hero_data[arg0].gold);
+   public void BuyHero(int idd){
+        if(PlayerPrefs.GetInt("hero" + idd) == 0){
+            if(PlayerPrefs.GetInt("gold") >= Scr_GameData.In.hero_data[idd].gold){
+                PlayerPrefs.SetInt("hero" + idd, 1);
+                PlayerPrefs.SetInt("gold" , PlayerPrefs.GetInt("gold") - Scr_GameData.In.hero_data[idd].gold);
             }
 
             txt_gold.text = PlayerPrefs.GetInt("gold") + "G";
-            laodHero();
+            loadHero();
         }
     }
 

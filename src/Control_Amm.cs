@@ -13,18 +13,18 @@ public class Control_Amm : MonoBehaviour {
 	void Update () {
         // Each bullet casts 1 unit to its world right against the given layer mask. The buffer
         // holds at most 2 hits.
-        GameObject[] g = GameObject.FindGameObjectsWithTag("Amm");
-        foreach (var m in g)
+        GameObject[] bullets = GameObject.FindGameObjectsWithTag("Amm");
+        foreach (var bullet in bullets)
         {
-            int hits = Physics2D.RaycastNonAlloc(m.transform.position, Vector2.right, rayHitBuffer, 1f, layer);
+            int hits = Physics2D.RaycastNonAlloc(bullet.transform.position, Vector2.right, rayHitBuffer, 1f, layer);
             if (hits > 0)
             {
                 // Skips the case where the only hit is the bullet itself. Any other hit triggers
                 // the effect and removes the bullet.
-                if (rayHitBuffer[0].transform != m.transform || hits > 1)
+                if (rayHitBuffer[0].transform != bullet.transform || hits > 1)
                 {
-                    m.GetComponent<ScrAmm>().Effect();
-                    Destroy(m.gameObject);
+                    bullet.GetComponent<ScrAmm>().Effect();
+                    Destroy(bullet.gameObject);
                 }
             }
         }

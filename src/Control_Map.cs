@@ -39,9 +39,9 @@ public class Control_Map : Photon.MonoBehaviour {
         }
     }
     [PunRPC]
-    void C_box(Vector3 po)
+    void C_box(Vector3 position)
     {
-        Instantiate(Resources.Load("Box"), po, Quaternion.identity);
+        Instantiate(Resources.Load("Box"), position, Quaternion.identity);
     }
     IEnumerator CrePlayer()
     {

@@ -23,7 +23,7 @@ public class Player_Control : Photon.MonoBehaviour
     public Transform canvac;
     public Text txt_name;
 
-    private float angel_move;
+    private float angle_move;
     void Start()
     {
         // Runs every second to publish the score, regenerate 5 hp per tick and hide the hero
@@ -86,30 +86,30 @@ public class Player_Control : Photon.MonoBehaviour
     /// </summary>
     void setCicle()
     {
-        float i_angel = 0;
-        int i_radiis = 1, i_atk = 0;
+        float angle = 0;
+        int ring = 1, slot = 0;
         for (int i = 0; i < 50; i++)
         {
-            if (i_atk % (i_radiis * 6) == 0 && i_atk != 0)
+            if (slot % (ring * 6) == 0 && slot != 0)
             {
-                i_atk = 0;
-                i_angel = 0;
-                i_radiis++;
-                if (i_radiis % 2 == 0)
+                slot = 0;
+                angle = 0;
+                ring++;
+                if (ring % 2 == 0)
                 {
-                    i_angel += 45f;
+                    angle += 45f;
                 }
             }
 
-            float x = Mathf.Sin(Mathf.PI * (i_angel) / 180) * (1 + i_radiis * 3);
-            float y = Mathf.Cos(Mathf.PI * (i_angel) / 180) * (1 + i_radiis * 3);
+            float x = Mathf.Sin(Mathf.PI * (angle) / 180) * (1 + ring * 3);
+            float y = Mathf.Cos(Mathf.PI * (angle) / 180) * (1 + ring * 3);
 
 
             vector3_Cicle[i] = new Vector3(x, y, 0);
 
-            i_angel += (360f / (6 * i_radiis));
+            angle += (360f / (6 * ring));
 
-            i_atk++;
+            slot++;
         }
     }
 
@@ -188,17 +188,17 @@ public class Player_Control : Photon.MonoBehaviour
         {
             Ray playerPlaneRay = Camera.main.ScreenPointToRay(Input.mousePosition);
             Vector3 LookAtThis = playerPlaneRay.origin - transform.position;
-            angel_move = Mathf.Atan2(LookAtThis.y, LookAtThis.x) * Mathf.Rad2Deg;
+            angle_move = Mathf.Atan2(LookAtThis.y, LookAtThis.x) * Mathf.Rad2Deg;
         }
 
         if (UltimateJoystick.GetJoystickState("Atk"))
         {
             Vector2 LookAtThis = new Vector2(UltimateJoystick.GetHorizontalAxis("Atk"), UltimateJoystick.GetVerticalAxis("Atk"));
-            angel_move = Mathf.Atan2(LookAtThis.y, LookAtThis.x) * Mathf.Rad2Deg + transform.position.z;
+            angle_move = Mathf.Atan2(LookAtThis.y, LookAtThis.x) * Mathf.Rad2Deg + transform.position.z;
         }
 
 
-        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, 0, angel_move)), 7 * Time.deltaTime);
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, 0, angle_move)), 7 * Time.deltaTime);
 
         // && binds tighter than ||, so a joystick attack works whatever Control_PC is.
         if (Control_PC == true && Input.GetButton("Fire1") || UltimateJoystick.GetDistance("Atk") > 0.5f)

@@ -35,13 +35,13 @@ public class Table : MonoBehaviour {
 					info_player_db.Add(new Table_score{info_player= info_nickname_txt , score=score_p});
 				}
 
-				GameObject[] player = GameObject.FindGameObjectsWithTag ("Player");
-				foreach (GameObject propers in player) {
+				GameObject[] players = GameObject.FindGameObjectsWithTag ("Player");
+				foreach (GameObject player_obj in players) {
 					// Only bots are added here, since network players were already taken from
 					// playerList; a tagged object without AI_Control is skipped.
-					if (propers.GetComponent<AI_Control> () != null) {//Bot
-						int score_p = ((Transform)propers.transform).GetComponent<AI_Control> ().player_score;
-						string info_nickname_txt = string.Format("{0}", ((Transform)propers.transform).GetComponent<AI_Control> ().player_name);
+					if (player_obj.GetComponent<AI_Control> () != null) {//Bot
+						int score_p = ((Transform)player_obj.transform).GetComponent<AI_Control> ().player_score;
+						string info_nickname_txt = string.Format("{0}", ((Transform)player_obj.transform).GetComponent<AI_Control> ().player_name);
 
 						info_player_db.Add(new Table_score{info_player= info_nickname_txt , score=score_p});
 					} 

@@ -64,8 +64,8 @@ public class UI_Hero : MonoBehaviour {
 			for (int db = 0; db < 1; db++) {
 				// The owner's viewID travels as instantiation data, so other clients receive it
 				// with the spawned hero.
-				object[] cusData = new object[]{player.GetComponent<PhotonView> ().viewID};
-				var go = PhotonNetwork.Instantiate ("Hero/" + Scr_GameData.In.hero_data [idd].objHero.name, new Vector3 (0, 0, 0), Quaternion.identity, 0,cusData);
+				object[] instantiationData = new object[]{player.GetComponent<PhotonView> ().viewID};
+				var go = PhotonNetwork.Instantiate ("Hero/" + Scr_GameData.In.hero_data [idd].objHero.name, new Vector3 (0, 0, 0), Quaternion.identity, 0,instantiationData);
 				go.transform.SetParent (player.hero, false);
 			}
 		}
@@ -85,12 +85,12 @@ public class UI_Hero : MonoBehaviour {
 		// seconds.
 		if (player.player_box >= 20) {
 			player.player_box -= 20;
-			GameObject[] g = GameObject.FindGameObjectsWithTag ("Player");
-			for (int db = 0; db < g.Length; db++) {
-				if (g [db] != player.gameObject) {
-					var a = Instantiate (Resources.Load ("MakeR"), g [db].transform.position, Quaternion.identity) as GameObject;
-					a.transform.SetParent (g [db].transform, false);
-					Destroy (a.gameObject, 5f);
+			GameObject[] players = GameObject.FindGameObjectsWithTag ("Player");
+			for (int db = 0; db < players.Length; db++) {
+				if (players [db] != player.gameObject) {
+					var marker = Instantiate (Resources.Load ("MakeR"), players [db].transform.position, Quaternion.identity) as GameObject;
+					marker.transform.SetParent (players [db].transform, false);
+					Destroy (marker.gameObject, 5f);
 				}
 			}
 		}
