@@ -103,7 +103,7 @@ public class AI_Control : Photon.MonoBehaviour
 
 
                     GameObject g = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[idd].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
-                    g.transform.SetParent(hero.transform, false);
+                    g.transform.SetParent(hero, false);
 
                 }
 
@@ -123,7 +123,7 @@ public class AI_Control : Photon.MonoBehaviour
 
 
                     GameObject g = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[idd].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
-                    g.transform.SetParent(hero.transform, false);
+                    g.transform.SetParent(hero, false);
 
                 }
             }
@@ -215,7 +215,7 @@ public class AI_Control : Photon.MonoBehaviour
     {
 
         // Keeps the name label and the unit ring upright while the body rotates toward its target.
-        canvac.transform.rotation = Quaternion.identity;
+        canvac.rotation = Quaternion.identity;
         hero.rotation = Quaternion.Euler(0, 0, 0);
     }
 
@@ -239,10 +239,10 @@ public class AI_Control : Photon.MonoBehaviour
     {
         // Runs on all clients. Each unit slides toward its ring slot at 10 units per second and
         // faces the bot's heading.
-        for (int i = 0; i < (hero.GetChildCount()); i++)
+        for (int i = 0; i < hero.GetChildCount(); i++)
         {
-            hero.GetChild(i).transform.localPosition = Vector3.MoveTowards(hero.GetChild(i).transform.localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10f * Time.deltaTime);
-            hero.GetChild(i).transform.rotation = transform.rotation;
+            hero.GetChild(i).localPosition = Vector3.MoveTowards(hero.GetChild(i).localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10f * Time.deltaTime);
+            hero.GetChild(i).rotation = transform.rotation;
         }
         if (!photonView.isMine)
         {
@@ -253,7 +253,7 @@ public class AI_Control : Photon.MonoBehaviour
 
         if (lock_tranform != null)
         {
-            transform.rotation = XLookRotation2D(lock_tranform.transform.position, transform.position);
+            transform.rotation = XLookRotation2D(lock_tranform.position, transform.position);
 
             anim.SetBool("a_Atk", true);
 
@@ -276,8 +276,7 @@ public class AI_Control : Photon.MonoBehaviour
     {
         Vector3 direction = target - origin;
         float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
-        Quaternion _q = Quaternion.AngleAxis(angle, Vector3.forward);
-        return _q;
+        return Quaternion.AngleAxis(angle, Vector3.forward);
     }
 
     /// <summary>

@@ -177,8 +177,7 @@ public class Connect_Lobby : Photon.MonoBehaviour
             btn.transform.GetChild(1).GetComponent<Text>().text = string.Empty;
         }
 
-        int var_idd = idd;
-        btn.GetComponent<Button>().onClick.AddListener(() =>BuyHero(var_idd));
+        btn.GetComponent<Button>().onClick.AddListener(() =>BuyHero(idd));
     }
 
    /// <summary>

@@ -24,7 +24,7 @@ public class Control_Amm : MonoBehaviour {
                 if (rayHitBuffer[0].transform != bullet.transform || hits > 1)
                 {
                     bullet.GetComponent<ScrAmm>().Effect();
-                    Destroy(bullet.gameObject);
+                    Destroy(bullet);
                 }
             }
         }

@@ -36,7 +36,7 @@ public class Hero_Control : Photon.MonoBehaviour
             if (player.GetComponent<Player_Control>() != null)
             {
                 ai = false;
-                transform.SetParent(player.GetComponent<Player_Control>().hero.transform, false);
+                transform.SetParent(player.GetComponent<Player_Control>().hero, false);
                 // Keeps units ordered by descending hero_order. A new unit is inserted before the
                 // first sibling with a lower order, which fixes its ring slot.
                 transform.SetAsLastSibling();
@@ -53,7 +53,7 @@ public class Hero_Control : Photon.MonoBehaviour
             else
             {
                 ai = true;
-                transform.SetParent(player.GetComponent<AI_Control>().hero.transform, false);
+                transform.SetParent(player.GetComponent<AI_Control>().hero, false);
                 transform.SetAsLastSibling();
                 for (int i = 0; i < player.GetComponent<AI_Control>().hero.GetChildCount(); i++)
                 {
@@ -134,7 +134,7 @@ public class Hero_Control : Photon.MonoBehaviour
 
                         GameObject amm = Instantiate(objAmm, MakeGun[int_mGun].position, transform.rotation) as GameObject;
                         amm.GetComponent<Rigidbody2D>().velocity = amm.transform.right * amm.GetComponent<ScrAmm>().speed;
-                        amm.GetComponent<ScrAmm>().player_ref = player.gameObject;
+                        amm.GetComponent<ScrAmm>().player_ref = player;
                         // Bullets are local objects that live 2 s. Barrels are used in turn,
                         // wrapping at MakeGun.Length.
                         Destroy(amm, 2f);
@@ -163,7 +163,7 @@ public class Hero_Control : Photon.MonoBehaviour
 
                         GameObject amm = Instantiate(objAmm, MakeGun[int_mGun].position, transform.rotation) as GameObject;
                         amm.GetComponent<Rigidbody2D>().velocity = amm.transform.right * amm.GetComponent<ScrAmm>().speed;
-                        amm.GetComponent<ScrAmm>().player_ref = player.gameObject;
+                        amm.GetComponent<ScrAmm>().player_ref = player;
                         Destroy(amm, 2f);
                         int_mGun += 1;
                         if (int_mGun == MakeGun.Length)
@@ -208,7 +208,7 @@ public class Hero_Control : Photon.MonoBehaviour
         }
         else
         {
-            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player.gameObject != collision.GetComponent<ScrAmm>().player_ref)
+            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player != collision.GetComponent<ScrAmm>().player_ref)
             {
 
                 Destroy(Instantiate(eff_bome, transform.position, UnityEngine.Random.rotation), 1f);

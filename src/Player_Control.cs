@@ -101,8 +101,8 @@ public class Player_Control : Photon.MonoBehaviour
                 }
             }
 
-            float x = Mathf.Sin(Mathf.PI * (angle) / 180) * (1 + ring * 3);
-            float y = Mathf.Cos(Mathf.PI * (angle) / 180) * (1 + ring * 3);
+            float x = Mathf.Sin(Mathf.PI * angle / 180) * (1 + ring * 3);
+            float y = Mathf.Cos(Mathf.PI * angle / 180) * (1 + ring * 3);
 
 
             vector3_Cicle[i] = new Vector3(x, y, 0);
@@ -121,7 +121,7 @@ public class Player_Control : Photon.MonoBehaviour
     void LateUpdate()
     {
         hero.rotation = Quaternion.Euler(0, 0, 0);
-        canvac.transform.rotation = Quaternion.identity;
+        canvac.rotation = Quaternion.identity;
 
     }
 
@@ -161,8 +161,8 @@ public class Player_Control : Photon.MonoBehaviour
         // or the slot lookup goes out of range.
         for (int i = 0; i < hero.GetChildCount(); i++)
         {
-            hero.GetChild(i).transform.localPosition = Vector3.MoveTowards(hero.GetChild(i).transform.localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10 * Time.deltaTime);
-            hero.GetChild(i).transform.rotation = transform.rotation;
+            hero.GetChild(i).localPosition = Vector3.MoveTowards(hero.GetChild(i).localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10 * Time.deltaTime);
+            hero.GetChild(i).rotation = transform.rotation;
         }
 
         if (!photonView.isMine)
@@ -222,7 +222,7 @@ public class Player_Control : Photon.MonoBehaviour
     /// </summary>
     void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.transform.tag == "Amm" && transform.gameObject != collision.GetComponent<ScrAmm>().player_ref)
+        if (collision.transform.tag == "Amm" && gameObject != collision.GetComponent<ScrAmm>().player_ref)
         {
 
 

@@ -26,8 +26,7 @@ public class Table : MonoBehaviour {
 
 				List<Table_score> info_player_db = new  List<Table_score> ();
 				foreach (PhotonPlayer info in PhotonNetwork.playerList) {
-					int id_p = info.ID;
-					int score_p = (int)info.GetScore ();
+					int score_p = info.GetScore ();
 					string type_player = info.IsMasterClient ? "(MC)" : string.Empty;
 					string confirm_player = info.IsLocal ? "(ME)" : string.Empty;
 					string info_nickname_txt = string.Format("{0} {1}", type_player, confirm_player+info.NickName);
@@ -40,8 +39,8 @@ public class Table : MonoBehaviour {
 					// Only bots are added here, since network players were already taken from
 					// playerList; a tagged object without AI_Control is skipped.
 					if (player_obj.GetComponent<AI_Control> () != null) {//Bot
-						int score_p = ((Transform)player_obj.transform).GetComponent<AI_Control> ().player_score;
-						string info_nickname_txt = string.Format("{0}", ((Transform)player_obj.transform).GetComponent<AI_Control> ().player_name);
+						int score_p = player_obj.GetComponent<AI_Control> ().player_score;
+						string info_nickname_txt = player_obj.GetComponent<AI_Control> ().player_name;
 
 						info_player_db.Add(new Table_score{info_player= info_nickname_txt , score=score_p});
 					} 
@@ -62,7 +61,6 @@ public class Table : MonoBehaviour {
 				// Continues from where filling stopped, so rows left over from players who have
 				// gone are blanked.
 				for (; db_ < info_player_obj.Length; db_++) {
-					info_player_obj [db_].GetComponent<Text>().text = string.Empty;
 					info_player_obj [db_].GetComponent<Text>().text = string.Empty;
 				}
 			} else {

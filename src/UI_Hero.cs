@@ -50,11 +50,10 @@ public class UI_Hero : MonoBehaviour {
 			GameObject obj = Instantiate (Resources.Load ("BtnHero"), Vector3.zero, Quaternion.identity) as GameObject;
 			obj.transform.SetParent (panel_hero.transform,false);
 			obj.GetComponent<BtnHero>().idd = idd;
-		obj.GetComponent<BtnHero>().img_hero.sprite = Scr_GameData.In.hero_data [idd].objHero.GetComponent<Hero_Control> ().transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite;;
+		obj.GetComponent<BtnHero>().img_hero.sprite = Scr_GameData.In.hero_data [idd].objHero.GetComponent<Hero_Control> ().transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite;
 			obj.GetComponent<BtnHero>().txt_hero.text = Scr_GameData.In.KeyHero[idd];
 			obj.GetComponent<BtnHero>().txt_box.text = Scr_GameData.In.hero_data[idd].box.ToString();
-			int varidd = idd;
-			obj.GetComponent<Button> ().onClick.AddListener(() => {CreHero(varidd);});
+			obj.GetComponent<Button> ().onClick.AddListener(() => {CreHero(idd);});
 	}
 	public void CreHero(int idd){
 		// A purchase needs a player, fewer than 18 heroes and enough boxes; e.g. 30 boxes and a
@@ -90,7 +89,7 @@ public class UI_Hero : MonoBehaviour {
 				if (players [db] != player.gameObject) {
 					var marker = Instantiate (Resources.Load ("MakeR"), players [db].transform.position, Quaternion.identity) as GameObject;
 					marker.transform.SetParent (players [db].transform, false);
-					Destroy (marker.gameObject, 5f);
+					Destroy (marker, 5f);
 				}
 			}
 		}
