@@ -112,7 +112,7 @@ public class AI_Control : Photon.MonoBehaviour
             {
 
                 // The column is random in 0..6, which covers every column of the 7-wide row.
-                int idd = ranHero[step_random, UnityEngine.Random.RandomRange(0, 7)];
+                int idd = ranHero[step_random, UnityEngine.Random.RandomRange(0, ranHero.GetLength(1))];
                 if (player_box >= Scr_GameData.In.hero_data[idd].box)
                 {
                     player_box -= Scr_GameData.In.hero_data[idd].box;
@@ -216,7 +216,7 @@ public class AI_Control : Photon.MonoBehaviour
 
         // Keeps the name label and the unit ring upright while the body rotates toward its target.
         canvac.rotation = Quaternion.identity;
-        hero.rotation = Quaternion.Euler(0, 0, 0);
+        hero.rotation = Quaternion.identity;
     }
 
     /// <summary>
@@ -291,7 +291,7 @@ public class AI_Control : Photon.MonoBehaviour
         int ring = 1;
         int slot = 0;
 
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < vector3_Cicle.Length; i++)
         {
             if (slot % (ring * 6) == 0 && slot != 0)
             {

@@ -88,7 +88,7 @@ public class Player_Control : Photon.MonoBehaviour
     {
         float angle = 0;
         int ring = 1, slot = 0;
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < vector3_Cicle.Length; i++)
         {
             if (slot % (ring * 6) == 0 && slot != 0)
             {
@@ -120,7 +120,7 @@ public class Player_Control : Photon.MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        hero.rotation = Quaternion.Euler(0, 0, 0);
+        hero.rotation = Quaternion.identity;
         canvac.rotation = Quaternion.identity;
 
     }

@@ -64,7 +64,7 @@ public class UI_Hero : MonoBehaviour {
 				// The owner's viewID travels as instantiation data, so other clients receive it
 				// with the spawned hero.
 				object[] instantiationData = new object[]{player.GetComponent<PhotonView> ().viewID};
-				var go = PhotonNetwork.Instantiate ("Hero/" + Scr_GameData.In.hero_data [idd].objHero.name, new Vector3 (0, 0, 0), Quaternion.identity, 0,instantiationData);
+				var go = PhotonNetwork.Instantiate ("Hero/" + Scr_GameData.In.hero_data [idd].objHero.name, Vector3.zero, Quaternion.identity, 0,instantiationData);
 				go.transform.SetParent (player.hero, false);
 			}
 		}
