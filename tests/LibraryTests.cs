@@ -13,7 +13,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J28_FriendInfoTellsItsThreeStates()
+    public void FriendInfoTellsItsThreeStates()
     {
         Assert.True(new Friend(true, "r").IsInRoom);
         Assert.False(new Friend(false, "r").IsInRoom);
@@ -23,7 +23,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J28_GizmoTypeDrawerDrawsEachTypeInItsColour()
+    public void GizmoTypeDrawerDrawsEachTypeInItsColour()
     {
         var log = new StringWriter();
         Console.SetOut(log);
@@ -34,7 +34,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J28_ProjectileRenderDataIsTheTrsMatrix()
+    public void ProjectileRenderDataIsTheTrsMatrix()
     {
         var m = new ProjectileData { pos = new Vector3(1, 2, 3), rot = Quaternion.Euler(0, 0, 90), scale = new Vector3(2, 2, 2) }.renderData;
         Assert.Equal((1f, 2f, 3f, 1f), (m.m03, m.m13, m.m23, m.m33));
@@ -45,7 +45,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void J28_GetActiveIsFalseUnderAnInactiveParent()
+    public void GetActiveIsFalseUnderAnInactiveParent()
     {
         var parent = new GameObject("parent");
         var child = new GameObject("child");

@@ -10,7 +10,7 @@ public class MatchTests
     static int Marks(Transform t) => Enumerable.Range(0, t.childCount).Count(i => t.GetChild(i).gameObject.name == "MakeR");
 
     [Fact]
-    public void J10_PlayerMovesAimsFiresHealsPublishesAndIsFollowed()
+    public void PlayerMovesAimsFiresHealsPublishesAndIsFollowed()
     {
         var me = InGame(testMode: true);
         (me.player_hp, me.player_score) = (50, 7);
@@ -35,7 +35,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J11_UnitsTakeRingSlotsByOrderAndHideFarFromTheCamera()
+    public void UnitsTakeRingSlotsByOrderAndHideFarFromTheCamera()
     {
         var me = InGame(testMode: true);
         foreach (var key in new[] { "Alpha1", "Alpha5", "Alpha2" }) Run("key " + key);
@@ -51,7 +51,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J12_ButtonsAndTheirKeysBuyUnitsWithBoxes()
+    public void ButtonsAndTheirKeysBuyUnitsWithBoxes()
     {
         Load("room_game");
         PlayerPrefs.SetInt("hero8", 1);
@@ -81,7 +81,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J13_DeletePanelDeletesAUnitOrRebuildsAStaleList()
+    public void DeletePanelDeletesAUnitOrRebuildsAStaleList()
     {
         var me = InGame(testMode: true);
         for (int i = 0; i < 3; i++) Run("click BtnHero 0");
@@ -99,7 +99,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J14_ScanMarksEveryOtherPlayerForFiveSeconds()
+    public void ScanMarksEveryOtherPlayerForFiveSeconds()
     {
         var me = InGame();
         var bot = Bot(me.transform.position + new Vector3(50, 0, 0));
@@ -113,7 +113,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J15_MasterSpawnsBoxesAndNamedBotsUpToTheirCaps()
+    public void MasterSpawnsBoxesAndNamedBotsUpToTheirCaps()
     {
         Load("room_game");
         One<Control_Map>().maxAI_Online = 3;
@@ -127,7 +127,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J16_BotBuysUnitsLocksTheNearestAndAttacks()
+    public void BotBuysUnitsLocksTheNearestAndAttacks()
     {
         var me = InGame(testMode: true);
         var bot = Bot(new Vector3(10, 0, 0), 5);
@@ -145,7 +145,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J17_GunUnitsFireFromTheirBarrelsInTurnAndBulletsLiveTwoSeconds()
+    public void GunUnitsFireFromTheirBarrelsInTurnAndBulletsLiveTwoSeconds()
     {
         Run("mouse 800 300");
         var me = InGame(testMode: true);
@@ -189,7 +189,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J18_BulletsHurtAndAKillRewardsTheShootersOwner()
+    public void BulletsHurtAndAKillRewardsTheShootersOwner()
     {
         var me = InGame(testMode: true);
         var bot = Bot(new Vector3(50, 0, 0));
@@ -248,7 +248,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J19_CratesGoToTheShooterTheUnitOrTheBody()
+    public void CratesGoToTheShooterTheUnitOrTheBody()
     {
         var me = InGame(testMode: true);
         var bot = Bot(new Vector3(50, 0, 0));
@@ -268,7 +268,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J20_ScoreboardRanksTheTopRowsAndClearsTheRest()
+    public void ScoreboardRanksTheTopRowsAndClearsTheRest()
     {
         Load("room_game");
         (One<Control_Map>().enabled, One<ConnectAndJoinRandom>().enabled) = (false, false);
@@ -290,7 +290,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J21_ExitPaysGoldLeavesTheRoomAndReturnsToTheLobby()
+    public void ExitPaysGoldLeavesTheRoomAndReturnsToTheLobby()
     {
         var me = InGame();
         admob.Admob.Instance().showInterstitial();
@@ -335,7 +335,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J22_PausePassesTheMasterClientToTheNextPlayer()
+    public void PausePassesTheMasterClientToTheNextPlayer()
     {
         InGame();
         Run("pause");
@@ -347,7 +347,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J23_BotSyncWritesHpThenScoreAndReadsThemBack()
+    public void BotSyncWritesHpThenScoreAndReadsThemBack()
     {
         var data = new List<object>();
         var from = new GameObject("a").AddComponent<AI_Control>();
@@ -360,7 +360,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J27_MiniMapCameraRendersIntoTheRawImage()
+    public void MiniMapCameraRendersIntoTheRawImage()
     {
         InGame();
         var mini = One<MiniMap>();

@@ -7,7 +7,7 @@ using static Play;
 public class MenuTests
 {
     [Fact]
-    public void J1_SplashInitsAdsAndLoadsRoomStartAfterSevenSeconds()
+    public void SplashInitsAdsAndLoadsRoomStartAfterSevenSeconds()
     {
         Load("loading");
         float start = Time.time;
@@ -18,7 +18,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_StartMenuGoesOnlineOrOfflineOrShowsNoNetwork()
+    public void StartMenuGoesOnlineOrOfflineOrShowsNoNetwork()
     {
         Load("room_start");
         var menu = One<Scr_RM_Start>();
@@ -37,7 +37,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_LobbyConnectsToTheSavedRegionAndHidesThePanel()
+    public void LobbyConnectsToTheSavedRegionAndHidesThePanel()
     {
         Load("room_name");
         PlayerPrefs.SetString("server", "asie");
@@ -52,7 +52,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_NoNetworkGoesBackToRoomStart()
+    public void NoNetworkGoesBackToRoomStart()
     {
         Load("room_name");
         Run("net off");
@@ -62,7 +62,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_RegionChoiceReconnectsAndBackGoesToRoomStart()
+    public void RegionChoiceReconnectsAndBackGoesToRoomStart()
     {
         Load("room_name");
         Run("wait 0.05");
@@ -77,7 +77,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_FirstRunAndNameBecomeTheNickName()
+    public void FirstRunAndNameBecomeTheNickName()
     {
         Load("room_name");
         Run("wait 0.05");
@@ -96,7 +96,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_ShopSellsForGoldAndRefusesTooLittle()
+    public void ShopSellsForGoldAndRefusesTooLittle()
     {
         Load("room_name");
         PlayerPrefs.SetInt("ver", 1);
@@ -113,7 +113,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_FinishedVideoRewardsTheNextSpawn()
+    public void FinishedVideoRewardsTheNextSpawn()
     {
         Load("room_name");
         Run("wait 0.05");
@@ -130,7 +130,7 @@ public class MenuTests
     [Theory]
     [InlineData(ShowResult.Skipped)]
     [InlineData(ShowResult.Failed)]
-    public void J7_SkippedOrFailedVideoGivesNothing(ShowResult result)
+    public void SkippedOrFailedVideoGivesNothing(ShowResult result)
     {
         Load("room_name");
         Run("wait 0.05");
@@ -141,7 +141,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J8_TestModeGivesEveryHeroAndBoxesUntilTheLobbyReopens()
+    public void TestModeGivesEveryHeroAndBoxesUntilTheLobbyReopens()
     {
         Load("room_name");
         Run("wait 0.05");
@@ -158,7 +158,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_OnlinePlayMakesARoomForEightAndSpawnsThePlayerOnce()
+    public void OnlinePlayMakesARoomForEightAndSpawnsThePlayerOnce()
     {
         Load("room_name");
         Run("wait 0.05");
@@ -175,7 +175,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J24_BannersInterstitialAndPageCalls()
+    public void BannersInterstitialAndPageCalls()
     {
         Load("room_start");
         Frame();
@@ -198,7 +198,7 @@ public class MenuTests
     [InlineData(RuntimePlatform.IPhonePlayer, "itunes.apple.com")]
     [InlineData(RuntimePlatform.Android, "play.google.com")]
     [InlineData(RuntimePlatform.LinuxPlayer, "play.google.com")]
-    public void J25_RateOpensTheStoreOfThePlatform(RuntimePlatform platform, string store)
+    public void RateOpensTheStoreOfThePlatform(RuntimePlatform platform, string store)
     {
         Load("room_name");
         Application.platform = platform;
@@ -208,7 +208,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J26_FrameRateIsThirtyWithVSyncOff()
+    public void FrameRateIsThirtyWithVSyncOff()
     {
         Load("loading");
         Run("wait 0.1");
